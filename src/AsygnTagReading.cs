@@ -169,9 +169,8 @@ namespace RFID.SensorTag
             //value = (-1.0)^sign*2.0^(exponent-15)*1.fractional_part  (1.frac is binary - 1.111b = 1+0.5+0.25+.125
             if (e == 0)
             {
-                // Subnormal case: the value is f/1024 * 2^-14, and the sign bit is not applied
-                // here.
-                dMantissa = Math.Pow(2.0, -14.0) * f/1024.0;
+                // Subnormal case: the value is (-1)^sign * f/1024 * 2^-14.
+                dMantissa = Math.Pow(-1.0, s) * Math.Pow(2.0, -14.0) * f/1024.0;
             }
             else if (e == 0x1F) //NaN if all 1's
             {
