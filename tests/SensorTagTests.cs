@@ -1,5 +1,4 @@
 using System;
-using RFID.SensorTag;
 using Xunit;
 
 namespace RFID.SensorTag.Tests
