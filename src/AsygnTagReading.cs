@@ -73,8 +73,8 @@ namespace RFID.SensorTag
 			// otherwise it stays NaN, which also blocks humidity scaling. Example: offset 80 gives
 			// 10.0; raw 100 gives 90, so 30 + 0.3378*90 = 60.402.
 			if (misTemp8Offset_Calib > 0) {
-				double RawTemp = misTemp8Offset_Calib / 8.0;
-				double SensorTemp = muiRawTempFieldData - RawTemp;
+				double TempOffset = misTemp8Offset_Calib / 8.0;
+				double SensorTemp = muiRawTempFieldData - TempOffset;
 				Temperature = dCoefNew[0] + dCoefNew[1] * SensorTemp;
 			}
 			
