@@ -122,7 +122,7 @@ namespace RFID.SensorTag
         /// Needs at least one non-zero word among CalibrationData[0..2] and a valid Temperature.
         /// Words 0, 1 and 2 are read as half floats A3, A2 and A1.
         /// </summary>
-        private bool ScaleRelativeHumidityValue(UInt16 _uiRawSenorValue)
+        private bool ScaleRelativeHumidityValue(UInt16 _uiRawSensorValue)
         {
             int i;
 
@@ -145,7 +145,7 @@ namespace RFID.SensorTag
             float A1 = u16tof16(this.CalibrationData[2]);
 
             // A zero A2 word decodes to 0, so the division would yield infinity or NaN.
-            this.SensorValue = (_uiRawSenorValue - A3 - A1 * this.Temperature) / A2;
+            this.SensorValue = (_uiRawSensorValue - A3 - A1 * this.Temperature) / A2;
             return true;
         }
 
